@@ -1,0 +1,113 @@
+namespace ValvaVel.Vegas
+{
+	using System.Runtime.InteropServices;
+
+	/// <summary>
+	/// Defines an RGBA color (R = red, G = green, B = blue, A = alpha).
+	/// </summary>
+	[ComVisible(false)]
+	public class VideoColor
+	{
+		private uint myARGB;
+
+		internal uint MakeColor (byte r, byte g, byte b, byte a)
+		{
+			uint color = 0;
+			// Packs as 0xAARRGGBB, alpha in the top byte. For example r=0x12, g=0x34, b=0x56,
+			// a=0xFF gives 0xFF123456.
+			color = ((uint) (((uint) (((byte) (a)))) << 24 | ((uint) (((byte) (r)))) << 16 | ((uint) (((byte) (g)))) << 8 | (((byte) (b)))));
+			return color;
+		}
+
+		public VideoColor (uint argb)
+		{
+			myARGB = argb;
+		}
+
+		public VideoColor (byte r, byte g, byte b, byte a)
+		{
+			myARGB = MakeColor (r, g, b, a);
+		}
+
+		public VideoColor (byte r, byte g, byte b)
+		{
+			// The three-component form is always fully opaque (alpha 255).
+			myARGB = MakeColor (r, g, b, 255);
+		}
+	
+
+		public override string ToString ()
+		{
+			return "VideoColor: {R=" + R + ", G=" + G + ", B=" + B + ", A=" + A + "}";
+		}
+
+		public uint ToArgb ()
+		{
+			return myARGB;
+		}
+
+		/// <summary>
+		/// Returns the alpha component of this color.
+		/// </summary>
+
+		public byte A
+		{
+			get{
+				return ((byte) ((myARGB >> 24) & 255));
+			}
+			set {
+				// Clears the alpha byte (mask 0x00FFFFFF) before OR-ing in the new value, so old
+				// bits cannot survive the OR.
+				myARGB &= 16777215;
+				myARGB |= ((uint) value) << 24;
+			}
+		}
+
+		/// <summary>
+		/// Returns the red component of this color.
+		/// </summary>
+
+		public byte R
+		{
+			get {
+				return ((byte) ((myARGB >> 16) & 255));
+			}
+			set {
+				// Mask 0xFF00FFFF clears only the red byte. The same clear-then-OR pattern is used
+				// for G (0xFFFF00FF) and B (0xFFFFFF00).
+				myARGB &= 4278255615;
+				myARGB |= ((uint) value) << 16;
+			}
+		}
+
+		/// <summary>
+		/// Returns the green component of this color.
+		/// </summary>
+
+		public byte G
+		{
+			get {
+				return ((byte) ((myARGB >> 8) & 255));
+			}
+			set {
+				myARGB &= 4294902015;
+				myARGB |= ((uint) value) << 8;
+			}
+		}
+
+		/// <summary>
+		/// Returns the blue component of this color.
+		/// </summary>
+
+		public byte B
+		{
+			get {
+				return ((byte) (myARGB & 255));
+			}
+			set {
+				myARGB &= 4294967040;
+				myARGB |= ((uint) value);
+			}
+		}
+	}
+}
