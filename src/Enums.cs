@@ -154,6 +154,16 @@ namespace ValvaVel.Vegas
 		VIDEO_SMARTRESAMPLE = 8
 	}
 
+	/// <summary>
+	/// Which edge of an event a new start and length trim (TrackEvent.AdjustStartLength).
+	/// </summary>
+	[ComVisible(false)]
+	public enum TimeTrimBehavior
+	{
+		AdjustLeftEdge = 0,
+		AdjustRightEdge = 1
+	}
+
 	[ComVisible(false)]
 	public enum ImageFileFormat
 	{

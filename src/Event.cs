@@ -523,13 +523,10 @@ namespace ValvaVel.Vegas
             return true;
         }
 
-        /// <summary>
-        /// Validates only. No state is sent to the host, so setting InvertPhase does not change the
-        /// event.
-        /// </summary>
         void SetAudioSwitch( uint mask, bool val )
         {
             Validate();
+            myCOM.Event_SetAudioState( myTrackID, myEventID, mask, val );
         }
     }
 

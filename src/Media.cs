@@ -4,54 +4,6 @@ using System.IO;
 namespace ValvaVel.Vegas
 {
 	/// <summary>
-	/// A MetaPathType is used internally to tell whether an object is a generator or an image sequence.
-	/// </summary>
-	[System.Runtime.InteropServices.ComVisibleAttribute(false)]
-	public enum MetaPathType
-	{
-		/// <summary>
-		/// Internal use. Object is a file.
-		/// </summary>
-		File = 0,
-		/// <summary>
-		/// Internal use. Object is a generator.
-		/// </summary>
-		Generator,
-		/// <summary>
-		/// Internal use. Object is an image sequence.
-		/// </summary>
-		Sequence
-	};
-
-	/// <summary>
-	/// Media type enum indicates the media type.
-	/// </summary>
-	[System.Runtime.InteropServices.ComVisibleAttribute(false)]
-	public enum RulerFormat
-	{
-		/// <summary>
-		/// Time format.
-		/// </summary>
-		Time = 0,
-		/// <summary>
-		/// Frames format.
-		/// </summary>
-		Frames,
-		/// <summary>
-		/// SamplesFormat.
-		/// </summary>
-		Samples,
-		/// <summary>
-		/// FeetAndFramesFormat.
-		/// </summary>
-		FeetAndFrames,
-		/// <summary>
-		/// MinutesAndSecondsFormat.
-		/// </summary>
-		MinutesAndSeconds
-	};
-
-	/// <summary>
 	/// Interface class representing media(file).
 	/// </summary>
 	[System.Runtime.InteropServices.ComVisibleAttribute(false)]

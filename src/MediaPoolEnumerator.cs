@@ -38,9 +38,9 @@ namespace ValvaVel.Vegas
 		/// <returns>True if the enumerator was successfully advanced to the next element; false if the enumerator has passed the end of the collection</returns>
 		public bool MoveNext()
 		{
-			// The first MoveNext does not advance the host iterator; it only takes the position
-			// the iterator already holds. That means an empty pool still reports one item.
-			if(myCurState < 0) { myCurState = 0; return true; }
+			// The first MoveNext does not advance the host iterator; it takes the position the
+			// iterator already holds, which is media ID 0 for an empty pool.
+			if(myCurState < 0) { uint mediaID = 0; myIterator.GetCurrent(ref mediaID); myCurState = (0 == mediaID) ? 1 : 0; return 0 == myCurState; }
 			if(myCurState > 0) return false;
 			bool finished = false;
 			myIterator.MoveNext(ref finished);

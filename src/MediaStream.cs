@@ -3,26 +3,6 @@ using System;
 namespace ValvaVel.Vegas
 {
 	/// <summary>
-	/// Enumeration of media types.
-	/// </summary>
-	[System.Runtime.InteropServices.ComVisibleAttribute(false)]
-	public enum MediaType
-	{
-		/// <summary>
-		/// Unknown media type.
-		/// </summary>
-		Unknown = 1,
-		/// <summary>
-		/// Audio media type.
-		/// </summary>
-		Audio,
-		/// <summary>
-		/// Video media type.
-		/// </summary>
-		Video
-	};
-
-	/// <summary>
 	/// Base interface class for AudioStream or VideoStream.
 	/// </summary>
 	[System.Runtime.InteropServices.ComVisibleAttribute(false)]
@@ -60,8 +40,8 @@ namespace ValvaVel.Vegas
 		{
 			get 
 			{
-				// The type starts at zero, which is outside the MediaType values, so a call that
-				// writes nothing yields an undefined enum value rather than Unknown.
+				// The type starts at zero, which is MediaType.Unknown, so a call that writes
+				// nothing yields Unknown.
 				int type = 0;
 				myCOM.Stream_GetMediaType(myMediaID, myStreamID, ref type);
 				return (MediaType)type;
@@ -181,46 +161,6 @@ namespace ValvaVel.Vegas
 	}
 
 	/// <summary>
-	/// EnumType 
-	/// </summary>
-	[System.Runtime.InteropServices.ComVisibleAttribute(false)]
-	public enum VideoFieldOrder
-	{
-		/// <summary>
-		///  progressive
-		/// </summary>
-		Frames,
-		/// <summary>
-		/// top lines first
-		/// </summary>
-		UpperFieldFirst,
-		/// <summary>
-		/// bottom lines first
-		/// </summary>
-		LowerFieldFirst
-	};
-
-	/// <summary>
-	/// EnumType of VideoStreamAlphaType
-	/// </summary>
-	[System.Runtime.InteropServices.ComVisibleAttribute(false)]
-	public enum VideoAlphaType
-	{
-		/// <summary>
-		/// No Alpha Channel
-		/// </summary>
-		NoAlpha,
-		/// <summary>
-		/// Image has an Alpha Channel
-		/// </summary>
-		HasAlpha,
-		/// <summary>
-		/// Image has an Alpha Matte
-		/// </summary>
-		KeyMatte
-	};
-
-	/// <summary>
 	/// Interface class that wraps IVideoStream.
 	/// </summary>
 	[System.Runtime.InteropServices.ComVisibleAttribute(false)]
@@ -280,15 +220,15 @@ namespace ValvaVel.Vegas
 		{
 			get 
 			{
-				// The field order starts at -1, which is not a VideoFieldOrder value, so a call
-				// that writes nothing yields a value outside the enum.
+				// The field order starts at -1, which is VideoFieldOrder.Unknown, so a call that
+				// writes nothing yields Unknown.
 				int fieldOrder = -1;
 				myCOM.Stream_GetFieldOrder(myMediaID, myStreamID, ref fieldOrder);
 				return (VideoFieldOrder)fieldOrder;
 			}
 			set 
 			{
-				// The enum is passed as its integer: Frames is 0, UpperFieldFirst is 1 and
+				// The enum is passed as its integer: ProgressiveScan is 0, UpperFieldFirst is 1 and
 				// LowerFieldFirst is 2.
 				myCOM.Stream_SetFieldOrder(myMediaID, myStreamID, (int)value);
 			}
@@ -331,8 +271,7 @@ namespace ValvaVel.Vegas
 		{
 			get
 			{
-				// The alpha type starts at -1 for the same reason as the field order; NoAlpha is
-				// 0.
+				// The alpha type starts at -1, which is VideoAlphaType.Undefined; None is 0.
 				int alphaType = -1;
 				myCOM.Stream_GetAlphaType(myMediaID, myStreamID, ref alphaType);
 				return (VideoAlphaType)alphaType;

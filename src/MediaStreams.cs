@@ -27,8 +27,8 @@ namespace ValvaVel.Vegas
 		internal sealed override int GetCount()
 		{
 			int streamCount = 0;
-			// The type argument 0 matches no MediaType value, and it is used here to count streams
-			// of every type.
+			// The type argument 0 is MediaType.Unknown, and it is used here to count streams of
+			// every type.
 			myCOM.Media_GetStreamCount(myMediaID, 0, ref streamCount);
 			return streamCount;
 		}

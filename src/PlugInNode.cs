@@ -85,9 +85,8 @@ namespace ValvaVel.Vegas
 
 		public sealed override bool IsFixedSize {
 			get {
-				// Returns true when the node accepts new children, the opposite of the usual
-				// IsFixedSize meaning.
-				return CanCreateSubnodes;
+				// True when the node cannot take new children.
+				return !CanCreateSubnodes;
 			}
 		}
 		

@@ -692,10 +692,9 @@ namespace ValvaVel.Vegas
 		/// existing file path is used; if null, the standard dialog is shown</param>
 		public bool SaveProject(string fileName)
 		{
-			// A null name is allowed through unvalidated because it asks for the save dialog. An
-			// empty string is not allowed through: ValidateOutputFile rejects it, despite the
-			// parameter doc.
-			if (null != fileName)
+			// A null name is allowed through unvalidated because it asks for the save dialog, and
+			// an empty string because it saves to the existing path.
+			if (!string.IsNullOrEmpty(fileName))
 				Vegas.ValidateOutputFile(fileName);
 			bool bSaved = false;
 			myCOM.SaveProject(fileName, ref bSaved);
@@ -1243,8 +1242,9 @@ namespace ValvaVel.Vegas
 			}
 			if (null != myVegasCOM)
 			{
-				// release the COM object
-				Marshal.ReleaseComObject(myVegasCOM);
+				// release the COM object (a stand-in that is no COM object has nothing to release)
+				if (Marshal.IsComObject(myVegasCOM))
+					Marshal.ReleaseComObject(myVegasCOM);
 				myVegasCOM = null;
 			}
 		}
