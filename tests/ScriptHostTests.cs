@@ -12,4 +12,75 @@ public class ScriptHostTests
 		string output = Scripts.Js("print(Vegas.Version + '|' + new Timecode(1500) + '|' + ScriptFile);", folder);
 		Assert.Equal("ValvaVel host stand-in 1.0|00:00:01.500|" + Path.Combine(folder, "script.js") + "\n", output);
 	}
+
+	[Fact]
+	public void VBScriptRunsMainModuleWithVegasApp()
+	{
+		string folder = Scripts.Folder();
+		Scripts.Run("Imports System.IO\nModule MainModule\nPublic Sub Main()\nVegasApp.Project.Tracks.Add(New AudioTrack(0, \"A\"))\n" +
+			"File.WriteAllText(ScriptFile & \".txt\", VegasApp.Version & \"|\" & VegasApp.Project.Tracks.Count)\nEnd Sub\nEnd Module\n", ".vb", folder);
+		Assert.Equal("ValvaVel host stand-in 1.0|1", File.ReadAllText(Path.Combine(folder, "script.vb.txt")));
+	}
+
+	[Fact]
+	public void SettingsFileAddsAnAssemblyReference()
+	{
+		string folder = Scripts.Folder();
+		File.Copy(typeof(Assert).Assembly.Location, Path.Combine(folder, "lib.dll"));
+		File.WriteAllText(Path.Combine(folder, "script.xml"), "<ScriptSettings><AssemblyReference IsLocal=\"true\" Name=\"Lib\">lib.dll</AssemblyReference>" +
+			"<PrintOption>out.txt</PrintOption></ScriptSettings>");
+		Assert.Equal("ok\n", Scripts.Js("import Xunit; Assert.Equal(2, 2); print('ok');", folder));
+	}
+
+	[Fact]
+	public void ErrorsAreReportedAndTheEngineClosed()
+	{
+		Exception syntax = Assert.ThrowsAny<Exception>(() => Scripts.Js("var a = 1;\nvar b = ;"));
+		Assert.Contains("line 2", syntax.Message);
+		Exception running = Assert.ThrowsAny<Exception>(() => Scripts.Js("throw new Error('boom');"));
+		Assert.Contains("boom", running.Message);
+		Exception unknown = Assert.ThrowsAny<Exception>(() => Scripts.Run("x", ".txt", Scripts.Folder()));
+		Assert.Contains("Unknown script engine type", unknown.Message);
+		Assert.Equal("after\n", Scripts.Js("print('after');"));
+	}
+
+	[Fact]
+	public void ProgrammaticApiCompilesAndRunsCode()
+	{
+		ScriptHost host = new ScriptHost();
+		host.EngineType = EngineType.JScript;
+		host.Open();
+		host.Code = "Vegas.NewProject();";
+		host.AddCode(" Vegas.SelectionLength = new Timecode(3000);");
+		Assert.Equal("Vegas.NewProject(); Vegas.SelectionLength = new Timecode(3000);", host.Code);
+		host.Compile();
+		host.Run();
+		host.Close();
+		Assert.Equal("00:00:03.000\n", Scripts.Run("print(Vegas.SelectionLength);", ".js", Scripts.Folder()));
+	}
+
+	[Fact]
+	public void ApplicationStateIsKept()
+	{
+		Assert.Equal("00:00:01.000|00:00:02.000|00:00:03.000|true|true\n", Scripts.Js(
+			"Vegas.Cursor = new Timecode(1000); Vegas.SelectionStart = new Timecode(2000); Vegas.SelectionLength = new Timecode(3000);" +
+			"Vegas.LoopPlayback = true; Vegas.BypassAllAudioFX = true;" +
+			"print([Vegas.Cursor, Vegas.SelectionStart, Vegas.SelectionLength, Vegas.LoopPlayback, Vegas.BypassAllAudioFX].join('|'));" +
+			"Vegas.LoopPlayback = false; Vegas.BypassAllAudioFX = false;"));
+	}
+
+	[Fact]
+	public void TimecodeConvertsFormatsFramesAndOperators()
+	{
+		Assert.Equal("00:01:02.500|62.500|00:01:02:15|1875|3000000|62500000|true\n" +
+			"30|1000|00:00:01.033|00:00:00.967|00:00:01.500|00:00:00.500|true|false|true|true|-1\n", Scripts.Js(
+			"var t = new Timecode('00:01:02.500'); var back = new Timecode(0); var ok = true;" +
+			"var formats = [RulerFormat.Seconds, RulerFormat.SmpteNonDrop, RulerFormat.AbsoluteFrames, RulerFormat.Samples, RulerFormat.Microseconds];" +
+			"for (var i = 0; i < formats.length; i++) { back.FromString(t.ToString(formats[i]), formats[i]); ok = ok && back.CompareTo(t) == 0; }" +
+			"print([t, t.ToString(RulerFormat.Seconds), t.ToString(RulerFormat.SmpteNonDrop), t.ToString(RulerFormat.AbsoluteFrames)," +
+			" t.ToString(RulerFormat.Samples), t.ToString(RulerFormat.Microseconds), ok].join('|'));" +
+			"var s = new Timecode(1000); var f = new Timecode(0); f.FrameCount = 30; var up = s; up++; var down = s; down--;" +
+			"print([s.FrameCount, f.ToMilliseconds(), up, down, s + new Timecode(500), s - new Timecode(500), s > f - new Timecode(1)," +
+			" s < f, s <= f, s >= f, new Timecode(1).CompareTo(s)].join('|'));"));
+	}
 }

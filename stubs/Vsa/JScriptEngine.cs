@@ -23,7 +23,7 @@ namespace Microsoft.JScript.Vsa
 	public class VsaEngine : VsaEngineBase
 	{
 		// JScript's "import Some.Namespace;" statement
-		static readonly Regex ImportStatement = new Regex(@"^[ \t]*import[ \t]+([A-Za-z_][\w.]*)[ \t]*;", RegexOptions.Multiline);
+		static readonly Regex ImportStatement = new Regex(@"\bimport[ \t]+([A-Za-z_][\w.]*)[ \t]*;");
 
 		Prepared<Acornima.Ast.Script> myScript;
 		List<string> myImports = new List<string>();
@@ -40,9 +40,10 @@ namespace Microsoft.JScript.Vsa
 			{
 				myScript = Engine.PrepareScript(source);
 			}
-			catch (Acornima.ParseErrorException ex)
+			catch (Exception ex) when ((ex as Acornima.ParseErrorException ?? ex.InnerException as Acornima.ParseErrorException) != null)
 			{
-				ReportError(ex.LineNumber, ex.Description);
+				Acornima.ParseErrorException error = ex as Acornima.ParseErrorException ?? (Acornima.ParseErrorException)ex.InnerException;
+				ReportError(error.LineNumber, error.Description);
 				return false;
 			}
 			IsCompiled = true;
