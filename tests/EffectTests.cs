@@ -1,3 +1,4 @@
+using static Scripts;
 using Xunit;
 
 public class EffectTests
@@ -5,11 +6,6 @@ public class EffectTests
 	const string SETUP = "var p = Vegas.Project; var blur = Vegas.VideoFX.GetChildByName('Blur'); var v = new VideoTrack(); p.Tracks.Add(v);" +
 		"var e = new VideoEvent(); v.Events.Add(e); var a = new AudioTrack(); p.Tracks.Add(a);" +
 		"var f1 = new Effect(blur); v.Effects.Add(f1); var f2 = new Effect(blur); e.Effects.Add(f2);";
-
-	static string Refused(string statement)
-	{
-		return "(function () { try { " + statement + "; return 'accepted'; } catch (e) { return 'refused'; } })()";
-	}
 
 	[Fact]
 	public void PlugInTreesReportTheirNodes()

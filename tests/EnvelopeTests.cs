@@ -1,14 +1,10 @@
+using static Scripts;
 using Xunit;
 
 public class EnvelopeTests
 {
 	const string SETUP = "var p = Vegas.Project; var v = new VideoTrack(); p.Tracks.Add(v); var e = new VideoEvent(new Timecode(0), new Timecode(4000)); v.Events.Add(e);" +
 		"var a = new AudioTrack(); p.Tracks.Add(a); var vol = new Envelope(EnvelopeType.Volume); a.Envelopes.Add(vol);";
-
-	static string Refused(string statement)
-	{
-		return "(function () { try { " + statement + "; return 'accepted'; } catch (e) { return 'refused'; } })()";
-	}
 
 	[Fact]
 	public void EnvelopesAreAddedNamedAndRemoved()

@@ -1,3 +1,4 @@
+using static Scripts;
 using System.IO;
 using Xunit;
 
@@ -10,11 +11,6 @@ public class MediaTests
 		string avi = MediaFiles.Avi(Path.Combine(folder, "clip.avi"), 320, 240, 25, 75, true);
 		return "var wavPath = '" + wav + "', aviPath = '" + avi + "'; var p = Vegas.Project; var pool = p.MediaPool;" +
 			"var wav = new Media(wavPath), avi = new Media(aviPath);";
-	}
-
-	static string Refused(string statement)
-	{
-		return "(function () { try { " + statement + "; return 'accepted'; } catch (e) { return 'refused'; } })()";
 	}
 
 	const string ON_EVENT = "var t = new AudioTrack(); p.Tracks.Add(t); var e = new AudioEvent(new Timecode(0), new Timecode(1000)); t.Events.Add(e);";

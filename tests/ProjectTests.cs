@@ -1,13 +1,9 @@
+using static Scripts;
 using System.IO;
 using Xunit;
 
 public class ProjectTests
 {
-	static string Refused(string statement)
-	{
-		return "(function () { try { " + statement + "; return 'accepted'; } catch (e) { return 'refused'; } })()";
-	}
-
 	[Fact]
 	public void MarkersAreKeptInTimeOrderPerList()
 	{

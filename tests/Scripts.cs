@@ -18,6 +18,14 @@ static class Scripts
 	}
 
 	/// <summary>
+	/// A JScript expression that gives 'refused' where the statement throws, else 'accepted'.
+	/// </summary>
+	public static string Refused(string statement)
+	{
+		return "(function () { try { " + statement + "; return 'accepted'; } catch (e) { return 'refused'; } })()";
+	}
+
+	/// <summary>
 	/// Runs JScript code in a new, empty project (on the script's first line, so line numbers
 	/// stay) and gives what it printed.
 	/// </summary>

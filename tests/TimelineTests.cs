@@ -1,13 +1,9 @@
+using static Scripts;
 using Xunit;
 
 public class TimelineTests
 {
 	const string TRACKS = "var p = Vegas.Project; var a = new AudioTrack(); p.Tracks.Add(a); var v = new VideoTrack(0, 'V'); p.Tracks.Add(v);";
-
-	static string Refused(string statement)
-	{
-		return "(function () { try { " + statement + "; return 'accepted'; } catch (e) { return 'refused'; } })()";
-	}
 
 	[Fact]
 	public void TracksAreAddedSetAndRemoved()
