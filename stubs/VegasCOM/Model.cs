@@ -204,17 +204,24 @@ namespace ValvaVel.Vegas
 
 		internal byte[] ToBytes()
 		{
+			return ToBytes(this);
+		}
+
+		static byte[] ToBytes(object data)
+		{
 			MemoryStream stream = new MemoryStream();
-			new BinaryFormatter().Serialize(stream, this);
+			new BinaryFormatter().Serialize(stream, data);
 			return stream.ToArray();
+		}
+
+		internal static object FromBytes(byte[] bytes)
+		{
+			return new BinaryFormatter().Deserialize(new MemoryStream(bytes));
 		}
 
 		internal static T Clone<T>(T data)
 		{
-			MemoryStream stream = new MemoryStream();
-			new BinaryFormatter().Serialize(stream, data);
-			stream.Position = 0;
-			return (T)new BinaryFormatter().Deserialize(stream);
+			return (T)FromBytes(ToBytes(data));
 		}
 	}
 }

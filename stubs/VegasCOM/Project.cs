@@ -7,7 +7,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
 
 namespace ValvaVel.Vegas
 {
@@ -147,8 +146,7 @@ namespace ValvaVel.Vegas
 		{
 			if (null == path || !File.Exists(path))
 				return;
-			using (FileStream stream = File.OpenRead(path))
-				Load((ProjectData)new BinaryFormatter().Deserialize(stream), path);
+			Load((ProjectData)ProjectData.FromBytes(File.ReadAllBytes(path)), path);
 			opened = true;
 		}
 

@@ -40,9 +40,12 @@ namespace Microsoft.JScript.Vsa
 			{
 				myScript = Engine.PrepareScript(source);
 			}
-			catch (Exception ex) when ((ex as Acornima.ParseErrorException ?? ex.InnerException as Acornima.ParseErrorException) != null)
+			catch (Exception ex)
 			{
-				Acornima.ParseErrorException error = ex as Acornima.ParseErrorException ?? (Acornima.ParseErrorException)ex.InnerException;
+				// Jint wraps the parser's error in its own exception
+				Acornima.ParseErrorException error = ex as Acornima.ParseErrorException ?? ex.InnerException as Acornima.ParseErrorException;
+				if (null == error)
+					throw;
 				ReportError(error.LineNumber, error.Description);
 				return false;
 			}
