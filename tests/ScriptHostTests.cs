@@ -72,13 +72,18 @@ public class ScriptHostTests
 	[Fact]
 	public void TimecodeConvertsFormatsFramesAndOperators()
 	{
-		Assert.Equal("00:01:02.500|62.500|00:01:02:15|1875|3000000|62500000|true\n" +
+		Assert.Equal("00:01:02.500|62.500|00:01:02:15|1875|3000000|62500000|true|00:01:00;02|32.2.000|00:00:01.000\n" +
 			"30|1000|00:00:01.033|00:00:00.967|00:00:01.500|00:00:00.500|true|false|true|true|-1\n", Scripts.Js(
-			"var t = new Timecode('00:01:02.500'); var back = new Timecode(0); var ok = true;" +
-			"var formats = [RulerFormat.Seconds, RulerFormat.SmpteNonDrop, RulerFormat.AbsoluteFrames, RulerFormat.Samples, RulerFormat.Microseconds];" +
-			"for (var i = 0; i < formats.length; i++) { back.FromString(t.ToString(formats[i]), formats[i]); ok = ok && back.CompareTo(t) == 0; }" +
+			"var t = new Timecode('00:01:02.500'); var ok = true;" +
+			// every RulerFormat value, with the length of one of its frames in milliseconds
+			"var formats = [0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 15, 16, 17, 18];" +
+			"var frames = [1 / 48, 1, 1, 100 / 3, 100 / 3, 500 / 960, 100 / 3, 100 / 3, 1001 / 30, 40, 1000 / 24, 1e-4, 1e-3, 1000 / 24, 1000 / 24, 1000 / 75, 1001 / 24];" +
+			"for (var i = 0; i < formats.length; i++) { var back = new Timecode(0); back.FromString(t.ToString(formats[i]), formats[i]);" +
+			" ok = ok && Math.abs(back.ToMilliseconds() - t.ToMilliseconds()) < frames[i]; }" +
+			"var keep = new Timecode(1000); keep.FromString(null, RulerFormat.Time); keep.FromString('', RulerFormat.SmpteDrop);" +
 			"print([t, t.ToString(RulerFormat.Seconds), t.ToString(RulerFormat.SmpteNonDrop), t.ToString(RulerFormat.AbsoluteFrames)," +
-			" t.ToString(RulerFormat.Samples), t.ToString(RulerFormat.Microseconds), ok].join('|'));" +
+			" t.ToString(RulerFormat.Samples), t.ToString(RulerFormat.Microseconds), ok, new Timecode(60060).ToString(RulerFormat.SmpteDrop)," +
+			" t.ToString(RulerFormat.MeasuresAndBeats), keep].join('|'));" +
 			"var s = new Timecode(1000); var f = new Timecode(0); f.FrameCount = 30; var up = s; up++; var down = s; down--;" +
 			"print([s.FrameCount, f.ToMilliseconds(), up, down, s + new Timecode(500), s - new Timecode(500), s > f - new Timecode(1)," +
 			" s < f, s <= f, s >= f, new Timecode(1).CompareTo(s)].join('|'));"));

@@ -42,14 +42,35 @@ namespace ValvaVel.Vegas
 		// timecode: formats are RulerFormat values, -1 is the project's ruler format
 		//
 
+		// the project has no tempo setting: 120 beats a minute, 4 beats a measure, 960 ticks a beat
+		const int BEATS_PER_MEASURE = 4, TICKS_PER_BEAT = 960;
+		const double BEATS_PER_SECOND = 2.0;
+
 		double FrameRate(int format)
 		{
 			switch (format)
 			{
+				case 5: return BEATS_PER_SECOND * TICKS_PER_BEAT; // MeasuresAndBeats: a frame is a tick
 				case 7: return 30.0;  // Smpte30
+				case 8: return 30000.0 / 1001; // SmpteDrop
 				case 9: return 25.0;  // SmpteEBU
-				case 10: return 24.0; // SmpteFilmSync
+				case 10: case 15: case 16: return 24.0; // SmpteFilmSync, FeetAndFrames16mm, FeetAndFrames35mm
+				case 17: return 75.0; // AudioCDTime
+				case 18: return 24000.0 / 1001; // SmpteFilmSyncIVTC
 				default: return P.Video[1].FrameRate;
+			}
+		}
+
+		static int FramesPerFoot(int format) { return 15 == format ? 40 : 16; }
+
+		static char[] Separators(int format)
+		{
+			switch (format)
+			{
+				case 5: return new[] { '.' };
+				case 8: return new[] { ':', ';' };
+				case 15: case 16: return new[] { '+' };
+				default: return new[] { ':' };
 			}
 		}
 
@@ -77,14 +98,28 @@ namespace ValvaVel.Vegas
 				case 2: // Seconds
 					text = (nanos / TICKS_PER_SECOND).ToString("0.000", c);
 					break;
-				case 3: case 6: case 7: case 9: case 10: // time and frames, SMPTE
+				case 3: case 6: case 7: case 8: case 9: case 10: case 18: // time and frames, SMPTE
 					long frames = ToFrames(nanos, fps);
+					if (8 == format) // drop frame: numbers 0 and 1 are skipped each minute but every tenth
+						frames += 18 * (frames / 17982) + 2 * Math.Max(0, (frames % 17982 - 2) / 1798);
 					long perSecond = (long)Math.Round(fps);
 					long seconds = frames / perSecond;
-					text = string.Format(c, "{0:00}:{1:00}:{2:00}:{3:00}", seconds / 3600, seconds / 60 % 60, seconds % 60, frames % perSecond);
+					text = string.Format(c, "{0:00}:{1:00}:{2:00}{4}{3:00}", seconds / 3600, seconds / 60 % 60, seconds % 60, frames % perSecond, 8 == format ? ";" : ":");
 					break;
 				case 4: // AbsoluteFrames
 					text = ToFrames(nanos, fps).ToString(c);
+					break;
+				case 5: // MeasuresAndBeats, from 1.1.000
+					long ticks = ToFrames(nanos, fps);
+					text = string.Format(c, "{0}.{1}.{2:000}", ticks / (TICKS_PER_BEAT * BEATS_PER_MEASURE) + 1, ticks / TICKS_PER_BEAT % BEATS_PER_MEASURE + 1, ticks % TICKS_PER_BEAT);
+					break;
+				case 15: case 16: // FeetAndFrames16mm, FeetAndFrames35mm
+					long film = ToFrames(nanos, fps);
+					text = string.Format(c, "{0}+{1:00}", film / FramesPerFoot(format), film % FramesPerFoot(format));
+					break;
+				case 17: // AudioCDTime, minutes:seconds:frames
+					long cd = ToFrames(nanos, fps);
+					text = string.Format(c, "{0:00}:{1:00}:{2:00}", cd / 4500, cd / 75 % 60, cd % 75);
 					break;
 				case 11: // Nanoseconds
 					text = (nanos * 100).ToString(c);
@@ -101,7 +136,9 @@ namespace ValvaVel.Vegas
 				format = P.RulerFormat;
 			CultureInfo c = CultureInfo.InvariantCulture;
 			double fps = FrameRate(format);
-			string[] parts = text.Trim().Split(':');
+			if (null == text)
+				return;
+			string[] parts = text.Trim().Split(Separators(format));
 			try
 			{
 				switch (format)
@@ -118,15 +155,34 @@ namespace ValvaVel.Vegas
 					case 2:
 						nanos = (long)Math.Round(double.Parse(text, c) * TICKS_PER_SECOND);
 						break;
-					case 3: case 6: case 7: case 9: case 10:
+					case 3: case 6: case 7: case 8: case 9: case 10: case 18:
 						if (4 != parts.Length)
 							return;
 						long perSecond = (long)Math.Round(fps);
-						long s = (long.Parse(parts[0], c) * 60 + long.Parse(parts[1], c)) * 60 + long.Parse(parts[2], c);
-						nanos = FromFrames(s * perSecond + long.Parse(parts[3], c), fps);
+						long minutes = long.Parse(parts[0], c) * 60 + long.Parse(parts[1], c);
+						long frames = (minutes * 60 + long.Parse(parts[2], c)) * perSecond + long.Parse(parts[3], c);
+						if (8 == format)
+							frames -= 2 * (minutes - minutes / 10);
+						nanos = FromFrames(frames, fps);
 						break;
 					case 4:
 						nanos = FromFrames(long.Parse(text, c), fps);
+						break;
+					case 5:
+						if (3 != parts.Length)
+							return;
+						long beats = (long.Parse(parts[0], c) - 1) * BEATS_PER_MEASURE + long.Parse(parts[1], c) - 1;
+						nanos = FromFrames(beats * TICKS_PER_BEAT + long.Parse(parts[2], c), fps);
+						break;
+					case 15: case 16:
+						if (2 != parts.Length)
+							return;
+						nanos = FromFrames(long.Parse(parts[0], c) * FramesPerFoot(format) + long.Parse(parts[1], c), fps);
+						break;
+					case 17:
+						if (3 != parts.Length)
+							return;
+						nanos = FromFrames((long.Parse(parts[0], c) * 60 + long.Parse(parts[1], c)) * 75 + long.Parse(parts[2], c), fps);
 						break;
 					case 11:
 						nanos = long.Parse(text, c) / 100;
