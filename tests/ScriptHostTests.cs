@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using Microsoft.CodeAnalysis;
+using Microsoft.CodeAnalysis.VisualBasic;
 using ValvaVel.Vegas;
 using Xunit;
 
@@ -26,10 +28,18 @@ public class ScriptHostTests
 	public void SettingsFileAddsAnAssemblyReference()
 	{
 		string folder = Scripts.Folder();
-		File.Copy(typeof(Assert).Assembly.Location, Path.Combine(folder, "lib.dll"));
-		File.WriteAllText(Path.Combine(folder, "script.xml"), "<ScriptSettings><AssemblyReference IsLocal=\"true\" Name=\"Lib\">lib.dll</AssemblyReference>" +
+		// a library of the script's own, beside it and nowhere else
+		VisualBasicCompilation.Create("helper", new[] { VisualBasicSyntaxTree.ParseText("Namespace Helpers\nPublic Class Helper\n" +
+			"Public Shared Function Twice(x As Integer) As Integer\nReturn 2 * x\nEnd Function\nEnd Class\nEnd Namespace\n") },
+			new[] { MetadataReference.CreateFromFile(typeof(object).Assembly.Location) },
+			new VisualBasicCompilationOptions(OutputKind.DynamicallyLinkedLibrary)).Emit(Path.Combine(folder, "helper.dll"));
+		File.WriteAllText(Path.Combine(folder, "script.xml"), "<ScriptSettings><AssemblyReference IsLocal=\"true\" Name=\"Helper\">helper.dll</AssemblyReference>" +
 			"<PrintOption>out.txt</PrintOption></ScriptSettings>");
-		Assert.Equal("ok\n", Scripts.Js("import Xunit; Assert.Equal(2, 2); print('ok');", folder));
+		// VB first, before the JScript engine has loaded the library into the process
+		Scripts.Run("Imports Helpers\nModule MainModule\nPublic Sub Main()\nSystem.IO.File.WriteAllText(ScriptFile & \".txt\", CStr(Helper.Twice(21)))\n" +
+			"End Sub\nEnd Module\n", ".vb", folder);
+		Assert.Equal("42", File.ReadAllText(Path.Combine(folder, "script.vb.txt")));
+		Assert.Equal("42\n", Scripts.Js("import Helpers; print(Helper.Twice(21));", folder));
 	}
 
 	[Fact]

@@ -15,6 +15,14 @@ namespace Microsoft.VisualBasic.Vsa
 	{
 		const string GLOBALS_MODULE = "VsaGlobals";
 
+		static VsaEngine()
+		{
+			// the script is loaded from memory, so the runtime finds its references among the
+			// assemblies that Run loads
+			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+				AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(assembly => assembly.FullName == e.Name);
+		}
+
 		public override bool Compile()
 		{
 			string globals = "Public Module " + GLOBALS_MODULE + "\n";
@@ -52,6 +60,8 @@ namespace Microsoft.VisualBasic.Vsa
 		{
 			if (!IsCompiled)
 				throw new InvalidOperationException("script not compiled");
+			foreach (string path in ReferencePaths())
+				Assembly.LoadFrom(path);
 			Type module = Assembly.GetType(RootNamespace + "." + GLOBALS_MODULE);
 			foreach (VsaItem item in ItemsOf(VsaItemType.AppGlobal))
 				module.GetField(item.myName).SetValue(null, Site.GetGlobalInstance(item.myName));
