@@ -641,14 +641,15 @@ namespace ValvaVel.Vegas
                 switch( value )
                 {
                    case VideoResampleMode.Smart:
+                      SetVideoSwitch( EventSwitch.VIDEO_RESAMPLE, false );
                       SetVideoSwitch( EventSwitch.VIDEO_SMARTRESAMPLE, true );
                       break;
                    case VideoResampleMode.Force:
+                      SetVideoSwitch( EventSwitch.VIDEO_SMARTRESAMPLE, false );
                       SetVideoSwitch( EventSwitch.VIDEO_RESAMPLE, true );
                       break;
                    case VideoResampleMode.Disable:
-                      // Disable clears both switches. Smart and Force each set only their own
-                      // switch.
+                      // Disable clears both switches; Smart and Force each clear the other's.
                       SetVideoSwitch( EventSwitch.VIDEO_SMARTRESAMPLE, false );
                       SetVideoSwitch( EventSwitch.VIDEO_RESAMPLE, false );
                       break;

@@ -144,9 +144,10 @@ namespace ValvaVel.Vegas
             Validate();
             
             myCOM.Project_RemoveTrack( myTrackID );
-            // Resetting the ID makes the object look detached. Cached myEvents and myEnvelopes
-            // still hold the old ID.
+            // Resetting the ID makes the object look detached; the cached lists held the old ID.
             myTrackID = 0;
+            myEvents = null;
+            myEnvelopes = null;
         }
 
         internal uint TrackID

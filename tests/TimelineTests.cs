@@ -8,13 +8,14 @@ public class TimelineTests
 	[Fact]
 	public void TracksAreAddedSetAndRemoved()
 	{
-		Assert.Equal("2|0|1|2|V|A|00:00:03.000|2|3|true|true|true|true|true|true|255|128|refused\n1|A|false\n", Scripts.Js(TRACKS +
+		Assert.Equal("2|0|1|2|V|A|00:00:03.000|2|3|true|true|true|true|true|true|255|128|refused\n1|A|false\n1|0\n", Scripts.Js(TRACKS +
 			"a.Name = 'A'; a.Solo = true; a.Mute = true; a.Hidden = true; a.Locked = true; a.Selected = true; a.InvertPhase = true;" +
 			"v.TopFadeColor = new VideoColor(255, 0, 0); v.BottomFadeColor = new VideoColor(0, 0, 255, 128);" +
 			"a.Events.Add(new AudioEvent(new Timecode(1000), new Timecode(2000)));" +
 			"print([p.Tracks.Count, v.Index, a.Index, a.DisplayIndex, v.Name, a.Name, a.Length, a.MediaType, v.MediaType, a.Solo, a.Mute," +
 			" a.Hidden, a.Locked, a.Selected, a.InvertPhase, v.TopFadeColor.R, v.BottomFadeColor.A, " + Refused("p.Tracks.Add(v)") + "].join('|'));" +
-			"p.Tracks.Remove(v); print([p.Tracks.Count, p.Tracks[0].Name, v.IsValid()].join('|'));"));
+			"var events = v.Events, envelopes = v.Envelopes; p.Tracks.Remove(v); print([p.Tracks.Count, p.Tracks[0].Name, v.IsValid()].join('|'));" +
+			"p.Tracks.Add(v); v.Events.Add(new VideoEvent()); print([v.Events.Count, v.Envelopes.Count].join('|'));"));
 	}
 
 	[Fact]
@@ -58,7 +59,7 @@ public class TimelineTests
 	{
 		Assert.Equal("true|true|0|1|2|0.5|refused|refused\n", Scripts.Js(TRACKS +
 			"var e = new VideoEvent(); v.Events.Add(e); e.MaintainAspectRatio = true; e.ReduceInterlace = true;" +
-			"e.ResampleMode = VideoResampleMode.Smart; var smart = e.ResampleMode; e.ResampleMode = VideoResampleMode.Disable;" +
+			"e.ResampleMode = VideoResampleMode.Smart; var smart = e.ResampleMode;" +
 			"e.ResampleMode = VideoResampleMode.Force; var force = e.ResampleMode; e.ResampleMode = VideoResampleMode.Disable; e.UnderSampleRate = 0.5;" +
 			"print([e.MaintainAspectRatio, e.ReduceInterlace, smart, force, e.ResampleMode, e.UnderSampleRate, " + Refused("e.UnderSampleRate = 0.05") + ", " + Refused("e.UnderSampleRate = 1.2") + "].join('|'));"));
 	}
