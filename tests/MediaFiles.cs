@@ -25,13 +25,16 @@ static class MediaFiles
 	}
 
 	/// <summary>
-	/// A 16-bit WAV of the given length whose samples peak at the given level (0 to 1).
+	/// A 16-bit WAV of the given length whose samples peak at the given level (0 to 1); where
+	/// asked, with an odd-sized JUNK chunk (and its pad byte) before the data and a LIST chunk after.
 	/// </summary>
-	public static string Wav(string path, int sampleRate, short channels, double seconds, double peak)
+	public static string Wav(string path, int sampleRate, short channels, double seconds, double peak, bool moreChunks = false)
 	{
 		int samples = (int)(sampleRate * seconds) * channels;
 		byte[] data = Enumerable.Range(0, samples).SelectMany(i => BitConverter.GetBytes((short)(i % 2 == 0 ? peak * 32767 * Math.Sin(i) : 0))).ToArray();
-		File.WriteAllBytes(path, Chunk("RIFF", Text("WAVE"), Chunk("fmt ", WaveFormat(sampleRate, channels, 16)), Chunk("data", data)));
+		byte[] junk = moreChunks ? Chunk("JUNK", Text("abc")).Concat(new byte[1]).ToArray() : new byte[0];
+		byte[] list = moreChunks ? Chunk("LIST", Text("INFOISFT"), Ints(12), Text("ScriptTests\0")) : new byte[0];
+		File.WriteAllBytes(path, Chunk("RIFF", Text("WAVE"), Chunk("fmt ", WaveFormat(sampleRate, channels, 16)), junk, Chunk("data", data), list));
 		return path;
 	}
 

@@ -85,6 +85,8 @@ public class MediaTests
 	{
 		string folder;
 		string setup = Files(out folder);
-		Assert.Equal("2.00\n", Scripts.Js(setup + ON_EVENT + "e.Takes.Add(new Take(wav.Streams[0])); print(e.RecalculateNorm().toFixed(2));", folder));
+		string chunks = MediaFiles.Wav(Path.Combine(folder, "chunks.wav"), 8000, 1, 1.0, 0.25, true);
+		Assert.Equal("2.00|4.00\n", Scripts.Js(setup + ON_EVENT + "e.Takes.Add(new Take(wav.Streams[0])); var c = new AudioEvent(new Timecode(1000), new Timecode(1000));" +
+			"t.Events.Add(c); c.Takes.Add(new Take(new Media('" + chunks + "').Streams[0])); print(e.RecalculateNorm().toFixed(2) + '|' + c.RecalculateNorm().toFixed(2));", folder));
 	}
 }

@@ -116,10 +116,15 @@ namespace ValvaVel.Vegas
 			byte[] bytes = File.ReadAllBytes(path);
 			int data = 12;
 			while (data + 8 <= bytes.Length && "data" != Encoding.ASCII.GetString(bytes, data, 4))
-				data += 8 + BitConverter.ToInt32(bytes, data + 4);
+			{
+				int size = BitConverter.ToInt32(bytes, data + 4);
+				data += 8 + size + (size & 1);
+			}
+			// only the samples that the data chunk's size gives: a pad byte or chunks may follow
+			long end = data + 8 <= bytes.Length ? Math.Min(bytes.Length, data + 8L + BitConverter.ToUInt32(bytes, data + 4)) : 0;
 			int bits = (int)media.Streams[0].BitDepth;
 			double peak = 0;
-			for (int i = data + 8; i + bits / 8 <= bytes.Length; i += bits / 8)
+			for (int i = data + 8; i + bits / 8 <= end; i += bits / 8)
 			{
 				double sample = 8 == bits ? (bytes[i] - 128) / 128.0 : 16 == bits ? BitConverter.ToInt16(bytes, i) / 32768.0 : 0;
 				peak = Math.Max(peak, Math.Abs(sample));
