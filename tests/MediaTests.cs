@@ -60,11 +60,12 @@ public class MediaTests
 	{
 		string folder;
 		string setup = Files(out folder);
-		Assert.Equal("true|refused|refused|refused|Clips|1|0|true|Inner,media|refused|1\n", Scripts.Js(setup +
+		Assert.Equal("true|refused|refused|refused|Clips|1|0|true|Inner,media|refused|1\nrefused|refused\n", Scripts.Js(setup +
 			"var root = pool.RootMediaBin; var bin = new MediaBin('Bin'); root.Add(bin); var inner = new MediaBin('Inner'); bin.Add(inner);" +
 			"bin.Add(avi); bin.Name = 'Clips'; var kinds = []; for (var i = 0; i < bin.Count; i++) kinds.push(typeof bin[i].IsRoot == 'function' ? bin[i].Name : 'media');" +
 			"print([root.IsRoot(), " + Refused("root.Add(new MediaBin(''))") + ", " + Refused("root.Add(bin)") + ", " + Refused("root.Name = 'x'") + "," +
-			" bin.Name, bin.IndexOf(avi), bin.IndexOf(inner), bin.Parent.IsRoot(), kinds.join(','), " + Refused("root.Remove(inner)") + ", (bin.Remove(inner), bin.Count)].join('|'));", folder));
+			" bin.Name, bin.IndexOf(avi), bin.IndexOf(inner), bin.Parent.IsRoot(), kinds.join(','), " + Refused("root.Remove(inner)") + ", (bin.Remove(inner), bin.Count)].join('|'));" +
+			"var deep = new MediaBin('Deep'); bin.Add(deep); root.Remove(bin); print([" + Refused("deep.Name") + ", " + Refused("deep.Parent") + "].join('|'));", folder));
 	}
 
 	[Fact]

@@ -207,6 +207,7 @@ namespace ValvaVel.Vegas
 
 		public void MediaBin_GetParentID(uint binID, ref uint parentID)
 		{
+			Bin(binID); // an unknown bin has no parent, and is not the root either
 			BinData parent = P.Bins.Find(b => b.Children.Contains(new KeyValuePair<uint, int>(binID, 1)));
 			parentID = null == parent ? 0 : parent.ID;
 		}
@@ -230,11 +231,17 @@ namespace ValvaVel.Vegas
 			return children.IndexOf(child);
 		}
 
+		/// <summary>
+		/// The bins inside the bin go with it.
+		/// </summary>
 		public void MediaBin_RemoveBin(uint binID)
 		{
-			P.Bins.Remove(Bin(binID));
+			BinData removed = Bin(binID);
+			P.Bins.Remove(removed);
 			foreach (BinData bin in P.Bins)
 				bin.Children.Remove(new KeyValuePair<uint, int>(binID, 1));
+			foreach (KeyValuePair<uint, int> child in removed.Children.Where(c => 1 == c.Value))
+				MediaBin_RemoveBin(child.Key);
 		}
 
 		public void MediaBin_RemoveMedia(uint binID, uint mediaID) { Bin(binID).Children.Remove(new KeyValuePair<uint, int>(mediaID, 2)); }
