@@ -86,6 +86,7 @@ namespace ValvaVel.Vegas
 				format = P.RulerFormat;
 			CultureInfo c = CultureInfo.InvariantCulture;
 			double fps = FrameRate(format);
+			long frames = ToFrames(nanos, fps);
 			switch (format)
 			{
 				case 0: // Samples
@@ -99,7 +100,6 @@ namespace ValvaVel.Vegas
 					text = (nanos / TICKS_PER_SECOND).ToString("0.000", c);
 					break;
 				case 3: case 6: case 7: case 8: case 9: case 10: case 18: // time and frames, SMPTE
-					long frames = ToFrames(nanos, fps);
 					if (8 == format) // drop frame: numbers 0 and 1 are skipped each minute but every tenth
 						frames += 18 * (frames / 17982) + 2 * Math.Max(0, (frames % 17982 - 2) / 1798);
 					long perSecond = (long)Math.Round(fps);
@@ -107,19 +107,16 @@ namespace ValvaVel.Vegas
 					text = string.Format(c, "{0:00}:{1:00}:{2:00}{4}{3:00}", seconds / 3600, seconds / 60 % 60, seconds % 60, frames % perSecond, 8 == format ? ";" : ":");
 					break;
 				case 4: // AbsoluteFrames
-					text = ToFrames(nanos, fps).ToString(c);
+					text = frames.ToString(c);
 					break;
-				case 5: // MeasuresAndBeats, from 1.1.000
-					long ticks = ToFrames(nanos, fps);
-					text = string.Format(c, "{0}.{1}.{2:000}", ticks / (TICKS_PER_BEAT * BEATS_PER_MEASURE) + 1, ticks / TICKS_PER_BEAT % BEATS_PER_MEASURE + 1, ticks % TICKS_PER_BEAT);
+				case 5: // MeasuresAndBeats, from 1.1.000; its frames are ticks
+					text = string.Format(c, "{0}.{1}.{2:000}", frames / (TICKS_PER_BEAT * BEATS_PER_MEASURE) + 1, frames / TICKS_PER_BEAT % BEATS_PER_MEASURE + 1, frames % TICKS_PER_BEAT);
 					break;
 				case 15: case 16: // FeetAndFrames16mm, FeetAndFrames35mm
-					long film = ToFrames(nanos, fps);
-					text = string.Format(c, "{0}+{1:00}", film / FramesPerFoot(format), film % FramesPerFoot(format));
+					text = string.Format(c, "{0}+{1:00}", frames / FramesPerFoot(format), frames % FramesPerFoot(format));
 					break;
 				case 17: // AudioCDTime, minutes:seconds:frames
-					long cd = ToFrames(nanos, fps);
-					text = string.Format(c, "{0:00}:{1:00}:{2:00}", cd / 4500, cd / 75 % 60, cd % 75);
+					text = string.Format(c, "{0:00}:{1:00}:{2:00}", frames / 4500, frames / 75 % 60, frames % 75);
 					break;
 				case 11: // Nanoseconds
 					text = (nanos * 100).ToString(c);
