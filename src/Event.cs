@@ -143,7 +143,9 @@ namespace ValvaVel.Vegas
                 throw new System.ArgumentException( "media type mismatch" );
 
             // A missing start means time 0. A missing length is sent as -1, which leaves the
-            // length to the host.
+            // length to the host. An event that came from the host has no add params at all.
+            if( addParams == null )
+                addParams = new TrackEventAddParams();
             long start = (addParams.start == null)   ? 0 : addParams.start.Nanos;
             long length = (addParams.length == null)  ? -1 : addParams.length.Nanos;
             

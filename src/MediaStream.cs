@@ -73,10 +73,9 @@ namespace ValvaVel.Vegas
 			{
 				long start = 0;
 				long end = 0;
-				// Length is taken as the region's end value as reported, not as end minus start;
-				// with a start of 2 s and an end of 10 s this returns 10 s.
+				// The region's end less its start: a start of 2 s and an end of 10 s give 8 s.
 				myCOM.Stream_GetRegion(myMediaID, myStreamID, ref start, ref end);
-				return new Timecode(myCOM, end);
+				return new Timecode(myCOM, end - start);
 			}
 		}
 	}

@@ -1410,7 +1410,7 @@ namespace ValvaVel.Vegas
 		}
 		private void RemoveGlobalItems()
 		{
-			myVsaEngine.Items.Remove("Vegas");
+			myVsaEngine.Items.Remove(EngineType.VBScript == myEngineType ? "VegasApp" : "Vegas");
 		}
 		public void AddGlobalObject(string name, string type, object obj)
 		{

@@ -129,7 +129,10 @@ namespace ValvaVel.Vegas
                 throw new System.Exception( "track already added" );
 
             // The host writes the new ID and the actual index back. addParams.index then holds the
-            // real position, which is returned even if -1 was requested.
+            // real position, which is returned even if -1 was requested. A track that came from
+            // the host has no add params, so it is appended.
+            if( addParams == null )
+                addParams = new TrackAddParams();
             myCOM.Project_AddTrack( (int) this.MediaType, ref myTrackID, ref addParams.index );
             // The name must be set after the ID is assigned, because the Name setter calls
             // Validate.

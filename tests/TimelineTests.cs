@@ -8,14 +8,15 @@ public class TimelineTests
 	[Fact]
 	public void TracksAreAddedSetAndRemoved()
 	{
-		Assert.Equal("2|0|1|2|V|A|00:00:03.000|2|3|true|true|true|true|true|true|255|128|refused\n1|A|false\n1|0\n", Scripts.Js(TRACKS +
+		Assert.Equal("2|0|1|2|V|A|00:00:03.000|2|3|true|true|true|true|true|true|255|128|refused\n1|A|false\n1|0\n1|2|true\n", Scripts.Js(TRACKS +
 			"a.Name = 'A'; a.Solo = true; a.Mute = true; a.Hidden = true; a.Locked = true; a.Selected = true; a.InvertPhase = true;" +
 			"v.TopFadeColor = new VideoColor(255, 0, 0); v.BottomFadeColor = new VideoColor(0, 0, 255, 128);" +
 			"a.Events.Add(new AudioEvent(new Timecode(1000), new Timecode(2000)));" +
 			"print([p.Tracks.Count, v.Index, a.Index, a.DisplayIndex, v.Name, a.Name, a.Length, a.MediaType, v.MediaType, a.Solo, a.Mute," +
 			" a.Hidden, a.Locked, a.Selected, a.InvertPhase, v.TopFadeColor.R, v.BottomFadeColor.A, " + Refused("p.Tracks.Add(v)") + "].join('|'));" +
 			"var events = v.Events, envelopes = v.Envelopes; p.Tracks.Remove(v); print([p.Tracks.Count, p.Tracks[0].Name, v.IsValid()].join('|'));" +
-			"p.Tracks.Add(v); v.Events.Add(new VideoEvent()); print([v.Events.Count, v.Envelopes.Count].join('|'));"));
+			"p.Tracks.Add(v); v.Events.Add(new VideoEvent()); print([v.Events.Count, v.Envelopes.Count].join('|'));" +
+			"var h = p.Tracks[1]; p.Tracks.Remove(h); p.Tracks.Add(h); print([h.Index, p.Tracks.Count, h.IsValid()].join('|'));"));
 	}
 
 	[Fact]
@@ -33,7 +34,7 @@ public class TimelineTests
 		Assert.Equal("00:00:05.000|B|1|0|00:00:02.000|00:00:03.000|refused|refused\n" +
 			"00:00:01.000|00:00:04.000|00:00:04.000|00:00:01.000|3\n" +
 			"|00:00:02.000|00:00:02.000|00:00:10.000|2|0.5|2|true|true|true|true|true\n" +
-			"1|00:00:01.000\n", Scripts.Js(TRACKS +
+			"1|00:00:01.000\n2|0|00:00:00.000\n", Scripts.Js(TRACKS +
 			"var e1 = new AudioEvent(); var e2 = new AudioEvent(new Timecode(1000)); var e3 = new AudioEvent(new Timecode(2000), new Timecode(3000));" +
 			"var e4 = new AudioEvent(new Timecode(500), new Timecode(500), 'B'); a.Events.Add(e1); a.Events.Add(e2); a.Events.Add(e3); a.Events.Add(e4);" +
 			"print([e1.Length, e4.Name, e4.Index, e1.Index, e3.Start, e3.Length, " + Refused("v.Events.Add(new AudioEvent())") + ", " + Refused("e3.Track = v") + "].join('|'));" +
@@ -43,7 +44,8 @@ public class TimelineTests
 			"var b = new AudioTrack(); p.Tracks.Add(b); var copy = e4.Copy(b, new Timecode(10000)); e2.Track = b;" +
 			"e1.PlaybackRate = 2; e2.AdjustPlaybackRate(0.5, true); e1.Mute = true; e1.Locked = true; e1.Loop = true; e1.Selected = true; e1.Normalize = true;" +
 			"print([none, right.Length, e3.Length, copy.Start, b.Events.Count, e2.PlaybackRate, e1.PlaybackRate, e1.Mute, e1.Locked, e1.Loop, e1.Selected, e1.Normalize].join('|'));" +
-			"b.Events.Remove(copy); print([b.Events.Count, b.Events[0].Start].join('|'));"));
+			"b.Events.Remove(copy); print([b.Events.Count, b.Events[0].Start].join('|'));" +
+			"b.Events.Add(copy); print([b.Events.Count, copy.Index, copy.Start].join('|'));"));
 	}
 
 	[Fact]
