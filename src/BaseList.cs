@@ -45,9 +45,8 @@ namespace ValvaVel.Vegas
 
 		public bool IsSynchronized {
 			get {
-				// Reports true although no locking is done here. Callers that lock SyncRoot lock
-				// on this list object.
-				return true;
+				// No locking is done here. Callers that lock SyncRoot lock on this list object.
+				return false;
 			}
 		}
 

@@ -25,8 +25,8 @@ namespace ValvaVel.Vegas
 
 		public Envelope (EnvelopeType type)
 		{
-			// A script-built envelope has no host context. Only Type and Name work until
-			// Envelopes.Add binds it.
+			// A script-built envelope has no host context. Only Type, and the Name of a type the
+			// host does not name, work until Envelopes.Add binds it.
 			myContext = null;
 			myType = type;
 		}
@@ -91,6 +91,7 @@ namespace ValvaVel.Vegas
 				if ((int) myType >= 301 &&
 					(int) myType <= 400)
 				{
+					Validate ();
 					string name = null;
 					myContext.GetAutomationName ((int) myType, ref name);
 					return name;

@@ -218,10 +218,9 @@ namespace ValvaVel.Vegas
 
         public Take ActiveTake
         {
-            // Unlike most members, this does not call Validate. On a detached event the IDs sent
-            // to the host are 0 and -1.
             get
             {
+                Validate();
                 int index = -1;
                 myCOM.Event_GetActiveTake( myTrackID, myEventID, ref index );
                 return new Take( myCOM, myTrackID, myEventID, index );

@@ -31,9 +31,8 @@ namespace ValvaVel.Vegas
 		/// </summary>
 		public bool IsSynchronized
 		{
-			// Reporting synchronized does not mean any locking is done; SyncRoot simply returns
-			// this object.
-			get { return true; }
+			// No locking is done; SyncRoot simply returns this object.
+			get { return false; }
 		}
 
 		/// <summary>

@@ -977,6 +977,8 @@ namespace ValvaVel.Vegas
 					settingsFileBuilder.Append(Path.GetFileNameWithoutExtension(myScriptFile));
 					settingsFileBuilder.Append(".xml");
 					string settingsFile = settingsFileBuilder.ToString();
+					// A script without a settings file keeps none of an earlier script's settings.
+					myScriptSettings = null;
 					if (File.Exists(settingsFile))
 					{
 						try

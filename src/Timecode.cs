@@ -31,8 +31,8 @@ namespace ValvaVel.Vegas
 		{
 			myCOM = Vegas.TheVegasCOM;
 			// Rounds half up to the nearest tick. For example 1.5 ms gives 15000; 0.00004 ms gives
-			// (long)0.9, which is 0.
-			myNanos = (long) (milliseconds * 10000 + 0.5);
+			// Floor(0.9), which is 0, and -0.00016 ms gives Floor(-1.1), which is -2.
+			myNanos = (long) Math.Floor (milliseconds * 10000 + 0.5);
 		}
 
 		public Timecode (string timestamp)

@@ -379,9 +379,11 @@ namespace ValvaVel.Vegas
                 return false;
             }
             
-            // Unlike the getter, this calls the host without Validate. On a detached track the
-            // host gets track ID 0.
-            set { myCOM.Track_SetInvertPhase( myTrackID, value ); } 
+            set
+            {
+                Validate();
+                myCOM.Track_SetInvertPhase( myTrackID, value );
+            }
         }
     }
 
