@@ -55,7 +55,7 @@ namespace ValvaVel.Vegas
 			myContext = null;
 			// A script-built effect stays invalid until it is bound; addPlugInNode names the
 			// plug-in to add.
-			myEffectID = -1;
+			myEffectID = INVALID_EFFECT_ID;
 			addPlugInNode = plugIn;
 		}
 

@@ -23,8 +23,8 @@ namespace ValvaVel.Vegas
 			if (null == myContext)
 				return false;
 
-			// -1 is the effect id used by an Effect that has not yet been added.
-			if (-1 == myEffectID)
+			// An Effect that has not yet been added has the invalid effect id.
+			if (Effect.INVALID_EFFECT_ID == myEffectID)
 				return false;
 
 			return true;

@@ -88,8 +88,8 @@ namespace ValvaVel.Vegas
 			get {
 				// Types 301 to 400 are named by the host. Other types use their enum name, which
 				// needs no context.
-				if ((int) myType >= 301 &&
-					(int) myType <= 400)
+				if (myType >= EnvelopeType.AutomationMin &&
+					myType <= EnvelopeType.AutomationMax)
 				{
 					Validate ();
 					string name = null;

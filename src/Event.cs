@@ -78,7 +78,7 @@ namespace ValvaVel.Vegas
         protected TrackEvent( Timecode start, Timecode length, string name )
         {
             myCOM = Vegas.TheVegasCOM;
-            myTrackID = 0;
+            myTrackID = Track.INVALID_TRACK_ID;
             myEventID = INVALID_EVENT_ID;
             addParams = new TrackEventAddParams();
             addParams.start = start;
@@ -115,7 +115,7 @@ namespace ValvaVel.Vegas
         
         public bool IsValid() 
         {
-            if( myTrackID == 0 ) return false;
+            if( myTrackID == Track.INVALID_TRACK_ID ) return false;
             if( INVALID_EVENT_ID == myEventID ) return false;
             return true;
         }
@@ -167,7 +167,7 @@ namespace ValvaVel.Vegas
             myCOM.Event_Remove( myTrackID, myEventID );
             // Both IDs are reset, so IsValid becomes false and the object could be added again
             // through AddSelf.
-            myTrackID = 0;
+            myTrackID = Track.INVALID_TRACK_ID;
             myEventID = INVALID_EVENT_ID;
         }
     

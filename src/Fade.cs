@@ -90,7 +90,7 @@ namespace ValvaVel.Vegas
 		/// </summary>
 		private CurveType GetCurve(int reciprocal)
 		{
-			int curveType = -10;
+			int curveType = (int)CurveType.Invalid;
 			myCOM.Event_GetFadeCurve(myTrackID, myEventID, (int)myType, reciprocal, ref curveType);
 			return (CurveType)curveType;
 		}

@@ -27,14 +27,14 @@ namespace ValvaVel.Vegas
 		public Keyframe (Timecode position)
 		{
 			myContext = null;
-			myEffectID = -1;
+			myEffectID = Effect.INVALID_EFFECT_ID;
 			myPosition = INVALID_KEYFRAME_POSITION;
 			addPosition = position;
 		}
 
 		public bool IsValid ()
 		{
-			if (-1 == myEffectID)
+			if (Effect.INVALID_EFFECT_ID == myEffectID)
 				return false;
 
 			if (INVALID_KEYFRAME_POSITION == myPosition)

@@ -20,7 +20,7 @@ namespace ValvaVel.Vegas
 			if (null == myContext)
 				return false;
 
-			if (-1 == myEffectID)
+			if (Effect.INVALID_EFFECT_ID == myEffectID)
 				return false;
 
 			return true;

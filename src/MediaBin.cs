@@ -77,10 +77,10 @@ namespace ValvaVel.Vegas
 			uint childID = 0;
 			int childType = 0;
 			myCOM.MediaBin_GetChildID(myNodeID, index, ref childID, ref childType);
-			// Child type 1 is a bin and 2 is media; the same codes are passed to
+			// A child is a bin or a media reference; the same codes are passed to
 			// MediaBin_GetChildIndex in IndexOf.
-			if(childType == 1) return new MediaBin(myCOM, childID);
-			else if(childType == 2) return new Media(myCOM, childID);
+			if(childType == (int)MediaBinType.Bin) return new MediaBin(myCOM, childID);
+			else if(childType == (int)MediaBinType.Ref) return new Media(myCOM, childID);
 			else throw new Exception("unknown media bin object type");
 		}
 
@@ -187,14 +187,14 @@ namespace ValvaVel.Vegas
 				// the tree.
 				if(!bin.IsValid()) throw new Exception("media bin not added");
 				int retp = -1;
-				myCOM.MediaBin_GetChildIndex(myNodeID, bin.myNodeID, 1, ref retp);
+				myCOM.MediaBin_GetChildIndex(myNodeID, bin.myNodeID, (int)MediaBinType.Bin, ref retp);
 				return retp;
 			}
 			else if(item is Media) {
 				Media media = (Media)item;
 				media.Validate();
 				int retp = -1;
-				myCOM.MediaBin_GetChildIndex(myNodeID, media.MediaID, 2, ref retp);
+				myCOM.MediaBin_GetChildIndex(myNodeID, media.MediaID, (int)MediaBinType.Ref, ref retp);
 				return retp;
 			}
 			else throw new Exception("invalid argument type");
@@ -211,7 +211,7 @@ namespace ValvaVel.Vegas
 				myCOM.MediaBin_GetParentID(myNodeID, ref parentID);
 				// Parent ID 0 means this bin is the root, so null is returned; Remove depends on
 				// that to refuse removing the root.
-				if(parentID == 0) return null;
+				if(parentID == INVALID_BIN_ID) return null;
 				return new MediaBin(myCOM, parentID);
 			}
 		}

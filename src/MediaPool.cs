@@ -86,7 +86,7 @@ namespace ValvaVel.Vegas
 				myCOM.Media_GetMediaID(path, ref mediaID);
 				// ID 0 means the path is not in the pool, so the indexer returns null instead of
 				// throwing as IDictionary implementations often do.
-				if(mediaID > 0) return new Media(myCOM, mediaID);
+				if(mediaID != Media.INVALID_MEDIA_ID) return new Media(myCOM, mediaID);
 				return null;
 			}
 			// Media enters the pool only through the Media constructors, so assigning through the
@@ -132,7 +132,7 @@ namespace ValvaVel.Vegas
 			string path = key.ToString();
 			uint mediaID = 0;
 			myCOM.Media_GetMediaID(path, ref mediaID);
-			if(mediaID == 0) return false;
+			if(mediaID == Media.INVALID_MEDIA_ID) return false;
 			return true;
 		}
 

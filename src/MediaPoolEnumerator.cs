@@ -40,7 +40,7 @@ namespace ValvaVel.Vegas
 		{
 			// The first MoveNext does not advance the host iterator; it takes the position the
 			// iterator already holds, which is media ID 0 for an empty pool.
-			if(myCurState < 0) { uint mediaID = 0; myIterator.GetCurrent(ref mediaID); myCurState = (0 == mediaID) ? 1 : 0; return 0 == myCurState; }
+			if(myCurState < 0) { uint mediaID = 0; myIterator.GetCurrent(ref mediaID); myCurState = (Media.INVALID_MEDIA_ID == mediaID) ? 1 : 0; return 0 == myCurState; }
 			if(myCurState > 0) return false;
 			bool finished = false;
 			myIterator.MoveNext(ref finished);

@@ -17,7 +17,7 @@ namespace ValvaVel.Vegas
 		/// stream alone.
 		/// </summary>
 		internal VegasCOMClass myCOM = null;
-		internal uint myMediaID = 0;
+		internal uint myMediaID = Media.INVALID_MEDIA_ID;
 		internal uint myStreamID = INVALID_STREAM_ID;
 
 		/// <summary>

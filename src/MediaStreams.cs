@@ -27,9 +27,8 @@ namespace ValvaVel.Vegas
 		internal sealed override int GetCount()
 		{
 			int streamCount = 0;
-			// The type argument 0 is MediaType.Unknown, and it is used here to count streams of
-			// every type.
-			myCOM.Media_GetStreamCount(myMediaID, 0, ref streamCount);
+			// MediaType.Unknown counts the streams of every type.
+			myCOM.Media_GetStreamCount(myMediaID, (int)MediaType.Unknown, ref streamCount);
 			return streamCount;
 		}
 
@@ -71,7 +70,7 @@ namespace ValvaVel.Vegas
 			myCOM.Media_GetStreamID(myMediaID, index, ref mediaType, ref streamID);
 			// A stream ID of zero means nothing was found at that index, so null is returned
 			// instead of throwing.
-			if(streamID == 0) return null;
+			if(streamID == MediaStream.INVALID_STREAM_ID) return null;
 			if((int)MediaType.Audio == mediaType)
 				return new AudioStream(myCOM, myMediaID, streamID);
 			if((int)MediaType.Video == mediaType)

@@ -61,7 +61,7 @@ namespace ValvaVel.Vegas
 			myCOM.PlugInNode_GetChildIDByClassID ((int) myType, 0, ref classID,
 				ref myNodeID);
 
-			if (0 == myNodeID)
+			if (INVALID_NODE_ID == myNodeID)
 				throw new Exception ("PluInNode not found");
 		}
 

@@ -36,7 +36,7 @@ namespace ValvaVel.Vegas
 
 		private VegasCOMClass myCOM = null;
 		private uint myTrackID = 0;
-		private long myEventID = -1;
+		private long myEventID = TrackEvent.INVALID_EVENT_ID;
 		/// <summary>
 		/// For a take that exists in the host, the take ID is its index in the event.
 		/// </summary>
@@ -99,8 +99,8 @@ namespace ValvaVel.Vegas
 		private void AddInit(MediaStream mediaStream, bool makeActive, string name)
 		{
 			myCOM = Vegas.TheVegasCOM;
-			myTrackID = 0;	//null
-			myEventID = -1;	//not created
+			myTrackID = Track.INVALID_TRACK_ID;
+			myEventID = TrackEvent.INVALID_EVENT_ID;
 			myTakeID = INVALID_TAKE_ID;
 			addParams = new TakeAddParams(mediaStream, makeActive, name);
 		}
@@ -150,8 +150,8 @@ namespace ValvaVel.Vegas
 			// Takes of an event are addressed by index, so other Take objects on the same event
 			// may point at a different take after this.
 			myCOM.Event_RemoveTake(myTrackID, myEventID, myTakeID);
-			this.myTrackID = 0;	//null
-			this.myEventID = -1;	//not created
+			this.myTrackID = Track.INVALID_TRACK_ID;
+			this.myEventID = TrackEvent.INVALID_EVENT_ID;
 			this.myTakeID = INVALID_TAKE_ID;
 		}
 

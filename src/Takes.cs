@@ -10,7 +10,7 @@ namespace ValvaVel.Vegas
 	{	//not autoAdd
 		private VegasCOMClass myCOM = null;
 		private uint myTrackID = 0;
-		private long myEventID = -1;
+		private long myEventID = TrackEvent.INVALID_EVENT_ID;
 
 		/// <summary>
 		/// Constructor for internal use

@@ -83,7 +83,7 @@ namespace ValvaVel.Vegas
         protected Track( int index, string name )
         {
             myCOM     = Vegas.TheVegasCOM;
-            myTrackID = 0;
+            myTrackID = INVALID_TRACK_ID;
             addParams = new TrackAddParams();
             addParams.index = index;
             addParams.name = name;
@@ -148,7 +148,7 @@ namespace ValvaVel.Vegas
             
             myCOM.Project_RemoveTrack( myTrackID );
             // Resetting the ID makes the object look detached; the cached lists held the old ID.
-            myTrackID = 0;
+            myTrackID = INVALID_TRACK_ID;
             myEvents = null;
             myEnvelopes = null;
         }
