@@ -734,9 +734,9 @@ namespace ValvaVel.Vegas
         /// </summary>
         internal sealed override object GetItem( int index )
         {
-            long ID = 0;
-            myCOM.Track_GetEventID( myTrackID, index, ref ID );
-            return TrackEvent.CreateInstance( myCOM, myTrackID, ID );
+            long eventID = 0;
+            myCOM.Track_GetEventID( myTrackID, index, ref eventID );
+            return TrackEvent.CreateInstance( myCOM, myTrackID, eventID );
         }
 
         public override int Add( object item )

@@ -80,12 +80,12 @@ namespace ValvaVel.Vegas
 				if (null == value)
 					throw new ArgumentNullException ();
 
-				int newEffectID = -1;
+				int result = -1;
 				// The host's result is used only as a success flag; 0 or more means success.
 				myContext.SetKeyframePosition (myEffectID, myPosition, 
-					value.Nanos, ref newEffectID);
+					value.Nanos, ref result);
 
-				if (0 > newEffectID)
+				if (0 > result)
 					throw new ArgumentException ("failed to set key frame position");
 
 				// Cached position must follow the move, because the host addresses keyframes by
@@ -148,12 +148,12 @@ namespace ValvaVel.Vegas
 		internal void RemoveSelf ()
 		{
 			Validate ();
-			int newEffectID = -1;
+			int result = -1;
 
-			myContext.RemoveKeyframe (myEffectID, myPosition, ref newEffectID);
+			myContext.RemoveKeyframe (myEffectID, myPosition, ref result);
 
 			// The object keeps its old position after removal. It is not unbound here.
-			if (0 > newEffectID)
+			if (0 > result)
 				throw new ArgumentException ("failed to delete key frame");
 		}	
 	}

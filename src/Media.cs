@@ -291,8 +291,8 @@ namespace ValvaVel.Vegas
 					// GetItem can return null for a stream type other than audio or video, and
 					// then this line throws.
 					MediaStream stream = (MediaStream)streams[i];
-					long temp = stream.Length.Nanos;
-					if(length < temp) length = temp;
+					long streamLength = stream.Length.Nanos;
+					if(length < streamLength) length = streamLength;
 				}
 				return new Timecode(myCOM, length);
 			}

@@ -120,22 +120,22 @@ namespace ValvaVel.Vegas
 				string name = bin.addName;
 				if(name == null || name.Length <= 0) throw new Exception("media bin name not specified");
 				uint binID = 0;
-				int reti = 0;
-				myCOM.MediaBin_AddBin(myNodeID, name, ref binID, ref reti);
+				int index = 0;
+				myCOM.MediaBin_AddBin(myNodeID, name, ref binID, ref index);
 				// The caller's bin object is bound to the new node, so it becomes usable right
 				// after Add.
 				bin.myCOM = myCOM;
 				bin.myNodeID = binID;
-				return reti;
+				return index;
 			}
 			else if(item is Media) {
 				Media media = (Media)item;
 				media.Validate();
-				int reti = -1;
+				int index = -1;
 				// Media is placed by its pool ID, so the Media must already be in the pool (valid)
 				// before it can go into a bin.
-				myCOM.MediaBin_AddMedia(myNodeID, media.MediaID, ref reti);
-				return reti;
+				myCOM.MediaBin_AddMedia(myNodeID, media.MediaID, ref index);
+				return index;
 			}
 			else throw new Exception("invalid argument type");
 		}
@@ -186,16 +186,16 @@ namespace ValvaVel.Vegas
 				// A bin made by name but never added has ID 0, so this throws instead of searching
 				// the tree.
 				if(!bin.IsValid()) throw new Exception("media bin not added");
-				int retp = -1;
-				myCOM.MediaBin_GetChildIndex(myNodeID, bin.myNodeID, (int)MediaBinType.Bin, ref retp);
-				return retp;
+				int index = -1;
+				myCOM.MediaBin_GetChildIndex(myNodeID, bin.myNodeID, (int)MediaBinType.Bin, ref index);
+				return index;
 			}
 			else if(item is Media) {
 				Media media = (Media)item;
 				media.Validate();
-				int retp = -1;
-				myCOM.MediaBin_GetChildIndex(myNodeID, media.MediaID, (int)MediaBinType.Ref, ref retp);
-				return retp;
+				int index = -1;
+				myCOM.MediaBin_GetChildIndex(myNodeID, media.MediaID, (int)MediaBinType.Ref, ref index);
+				return index;
 			}
 			else throw new Exception("invalid argument type");
 		}

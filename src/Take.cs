@@ -15,11 +15,11 @@ namespace ValvaVel.Vegas
 		internal MediaStream stream = null;
 		internal bool active = true;
 		internal string name = null;
-		internal TakeAddParams(MediaStream mediaStream, bool makeActive, string nombre)
+		internal TakeAddParams(MediaStream mediaStream, bool makeActive, string takeName)
 		{
 			stream = mediaStream;
 			active = makeActive;
-			name = nombre;
+			name = takeName;
 		}
 	}
 

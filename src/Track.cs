@@ -53,9 +53,9 @@ namespace ValvaVel.Vegas
 
         internal static MediaType GetMediaType( VegasCOMClass vegasCOM, uint trackID )
         {
-            int ID = 0;
-            vegasCOM.Track_GetMediaType( trackID, ref ID );
-            return (MediaType) ID;
+            int type = 0;
+            vegasCOM.Track_GetMediaType( trackID, ref type );
+            return (MediaType) type;
         }
 	
         //
@@ -420,13 +420,13 @@ namespace ValvaVel.Vegas
         /// </summary>
         internal VideoColor GetColor( VideoColorType colorType )
         {
-            uint c = 0;
+            uint color = 0;
             
             Validate(); 
             
-            myCOM.Track_GetColor( myTrackID, (int) colorType, ref c ); 
+            myCOM.Track_GetColor( myTrackID, (int) colorType, ref color ); 
             
-            return new VideoColor( c );
+            return new VideoColor( color );
         }
        
         internal void SetColor( VideoColorType colorType, VideoColor newColor )

@@ -217,18 +217,18 @@ namespace ValvaVel.Vegas
             if( myListType != listType )
                 return false;
 
-            long a = 0;
-            uint ao = 0;
-            myContext.GetUniqueID(ref a, ref ao); 
+            long uniqueID = 0;
+            uint ownerID = 0;
+            myContext.GetUniqueID(ref uniqueID, ref ownerID); 
 
-            long b = 0;
-            uint bo = 0;
-            context.GetUniqueID(ref b, ref bo); 
+            long otherUniqueID = 0;
+            uint otherOwnerID = 0;
+            context.GetUniqueID(ref otherUniqueID, ref otherOwnerID); 
             
-            if(a != b)
+            if(uniqueID != otherUniqueID)
                 return false;
 
-            if(ao != bo)
+            if(ownerID != otherOwnerID)
                 return false;
             
             return true;
@@ -267,20 +267,20 @@ namespace ValvaVel.Vegas
             get 
             { 
                 Validate(); 
-                long tc = 0; 
-                myContext.GetKeyframePosition( (int) myListType, myKeyframeID, ref tc );
-                return new Timecode( Vegas.TheVegasCOM, tc);
+                long nanos = 0; 
+                myContext.GetKeyframePosition( (int) myListType, myKeyframeID, ref nanos );
+                return new Timecode( Vegas.TheVegasCOM, nanos);
             } 
 
             set 
             { 
                 Validate(); 
-                int rc = -1;
+                int newKeyframeID = -1;
                 // Moving a keyframe can change its ID, for example when it moves past another
-                // keyframe. The host returns the new ID in rc, and the stored ID must follow it,
-                // or later calls would address the wrong keyframe.
-                myContext.SetKeyframePosition((int)myListType, myKeyframeID, value.Nanos, ref rc );
-                myKeyframeID = rc;
+                // keyframe. The host returns the new ID, and the stored ID must follow it, or
+                // later calls would address the wrong keyframe.
+                myContext.SetKeyframePosition((int)myListType, myKeyframeID, value.Nanos, ref newKeyframeID );
+                myKeyframeID = newKeyframeID;
             } 
         }
 
@@ -289,9 +289,9 @@ namespace ValvaVel.Vegas
             get
             { 
                 Validate(); 
-                float t = 0f;
-                myContext.GetKeyframeTension( (int) myListType, myKeyframeID, ref t );
-                return t; 
+                float tension = 0f;
+                myContext.GetKeyframeTension( (int) myListType, myKeyframeID, ref tension );
+                return tension; 
             }
 
             set
@@ -360,9 +360,9 @@ namespace ValvaVel.Vegas
                 Validate(); 
                 // The internal constructor provides non-null vertices, which ContextGet then fills
                 // by ref.
-                VideoMotionBounds rc = new VideoMotionBounds();
-                rc.ContextGet( myContext, myListType, myKeyframeID ); 
-                return rc;
+                VideoMotionBounds bounds = new VideoMotionBounds();
+                bounds.ContextGet( myContext, myListType, myKeyframeID ); 
+                return bounds;
             }
             
             set
@@ -419,9 +419,9 @@ namespace ValvaVel.Vegas
             get
             {
                 Validate();
-                int t = 0;
-                myContext.GetKeyframeType((int) myListType, myKeyframeID, ref t);
-                return (VideoKeyframeType) t;
+                int type = 0;
+                myContext.GetKeyframeType((int) myListType, myKeyframeID, ref type);
+                return (VideoKeyframeType) type;
             }
 
             set
