@@ -69,16 +69,15 @@ namespace ValvaVel.Vegas
 			PlugInNode node = effect.addPlugInNode;
 			if(node == null) throw new ArgumentException("unknown PlugIn for effect");
 
-			int index = -1;
+			int index = Effect.INVALID_EFFECT_ID;
 			myContext.AddEffect((int)node.Type, node.NodeID, ref index);
-			// The index starts at -1, so if the context leaves it untouched the add is treated as
+			// The index starts invalid, so if the context leaves it untouched the add is treated as
 			// a failure rather than returning a bogus position.
-			if(-1 == index) throw new Exception("bad effect context");
+			if(Effect.INVALID_EFFECT_ID == index) throw new Exception("bad effect context");
 
-			Effect addedEffect = new Effect(myContext, index);
 			// The caller's Effect object is rebound to the new slot, so after Add it refers to the
 			// live effect.
-			effect.SetTo(addedEffect);
+			effect.SetTo(new Effect(myContext, index));
 			return index;
 		}
 

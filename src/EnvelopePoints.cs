@@ -57,12 +57,9 @@ namespace ValvaVel.Vegas
 
 			// return added point to caller:
 
-			EnvelopePoint convey = new EnvelopePoint (myContext, myType,
-				pointID);
-
 			// Binds the caller's object in place, so the script keeps working with the same object
 			// it passed in.
-			point.SetTo (convey);
+			point.SetTo (new EnvelopePoint (myContext, myType, pointID));
 			return pointID;
 		}
 

@@ -9,8 +9,6 @@ namespace ValvaVel.Vegas
 	[ComVisible(false)]
 	public class Envelopes : BaseList
 	{
-		private const long INVALID_EVENT_ID = -1;
-
 		private IEnvelopeContext myContext;
 
 		internal Envelopes (IEnvelopeContext context)
@@ -35,7 +33,6 @@ namespace ValvaVel.Vegas
 		public override int Add (object item)
 		{
 			Envelope env = (Envelope) item;
-			Envelope convey = null;
 
 			EnvelopeType type = env.Type;
 
@@ -50,8 +47,7 @@ namespace ValvaVel.Vegas
 			if (index != (int) type)
 				throw new Exception ("bad envelope type");
 
-			convey = new Envelope (myContext, type);
-			env.SetTo (convey);
+			env.SetTo (new Envelope (myContext, type));
 			// Index is re-read from the host once the envelope is bound.
 			return env.Index;
 		}

@@ -110,7 +110,7 @@ namespace ValvaVel.Vegas
 
         internal bool IsOwner( uint trackID )
         {
-            return myTrackID == trackID ? true : false;
+            return myTrackID == trackID;
         }
         
         public bool IsValid() 
@@ -191,7 +191,7 @@ namespace ValvaVel.Vegas
                     throw new System.ArgumentNullException();
                 
                 value.Validate();
-                uint trackID = (uint) value.TrackID;
+                uint trackID = value.TrackID;
                 MediaType media = Track.GetMediaType( myCOM, trackID );
                 
                 if( media != this.MediaType )
@@ -202,7 +202,7 @@ namespace ValvaVel.Vegas
                     // into myEventID, and the track ID is updated so later calls address the moved
                     // event.
                     myCOM.Event_SetTrack( myTrackID, trackID, ref myEventID );
-                    myTrackID = (uint) trackID;
+                    myTrackID = trackID;
                 }
             }
         }
@@ -355,17 +355,17 @@ namespace ValvaVel.Vegas
             if( destination == null ) throw new System.ArgumentNullException();
             if( startTime   == null ) throw new System.ArgumentNullException();
 
-            long newTrackID = destination.TrackID;
+            uint newTrackID = destination.TrackID;
             long newEventID = INVALID_EVENT_ID;
             
             // The host returns the copy's ID. Until it does, newEventID stays at the invalid value
             // and the method returns null.
-            myCOM.Event_Copy( myTrackID, myEventID, (uint) newTrackID, startTime.Nanos, ref newEventID );
+            myCOM.Event_Copy( myTrackID, myEventID, newTrackID, startTime.Nanos, ref newEventID );
             
             if( newEventID == INVALID_EVENT_ID )
                 return null;
 
-            return TrackEvent.CreateInstance( myCOM, (uint) newTrackID, newEventID );
+            return TrackEvent.CreateInstance( myCOM, newTrackID, newEventID );
         }
 
         public double PlaybackRate

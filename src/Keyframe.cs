@@ -10,7 +10,7 @@ namespace ValvaVel.Vegas
 		/// long.MinValue marks an unbound keyframe, because any real tick position (including 0) is
 		/// a possible position.
 		/// </summary>
-		internal static long INVALID_KEYFRAME_POSITION = long.MinValue;
+		internal const long INVALID_KEYFRAME_POSITION = long.MinValue;
 
 		private IEffectContext myContext;
 		private int myEffectID;

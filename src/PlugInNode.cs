@@ -146,13 +146,12 @@ namespace ValvaVel.Vegas
 		
 		internal System.Guid ClassID {
 			get {
-				System.Guid retVal = 
-					new System.Guid (INVALID_PLUGIN_CLASSID.ToByteArray ());
+				System.Guid classID = INVALID_PLUGIN_CLASSID;
 
 				myCOM.PlugInNode_GetClassID ((int) myType, myNodeID,
-					ref retVal);
+					ref classID);
 
-				return retVal;
+				return classID;
 			}
 		}	
 

@@ -214,15 +214,6 @@ namespace ValvaVel.Vegas
 		/// </summary>
 		public Project(bool promptSave, bool showDialog)
 		{
-			myCOM = null;
-			myTracks = null;
-			myMediaPool = null;
-			myMarkers = null;
-			myRegions = null;
-			myCDMarkers = null;
-			myCDRegions = null;
-			myCommandMarkers = null;
-			
 			// TheVegasCOM is only set once a ScriptHost has added its custom references. Before
 			// that it is null, and the next line throws.
 			myCOM = Vegas.TheVegasCOM;
@@ -236,14 +227,6 @@ namespace ValvaVel.Vegas
 		/// </summary>
 		public Project()
 		{
-			myCOM = null;
-			myTracks = null;
-			myMediaPool = null;
-			myMarkers = null;
-			myRegions = null;
-			myCDMarkers = null;
-			myCDRegions = null;
-			myCommandMarkers = null;
 			myCOM = Vegas.TheVegasCOM;
 			bool bNewProject = false;
 			myCOM.NewProject(true, false, ref bNewProject);

@@ -112,7 +112,7 @@ namespace ValvaVel.Vegas
         //
 
         public virtual MediaType MediaType { get { return MediaType.Unknown; } }
-        public bool IsValid() { return 0 == myTrackID ? false : true; }
+        public bool IsValid() { return INVALID_TRACK_ID != myTrackID; }
 
         internal void Validate()
         {
@@ -308,7 +308,7 @@ namespace ValvaVel.Vegas
                 if( value != null )
                 {
                     value.Validate();
-                    busTrackID = (int) value.ID;
+                    busTrackID = value.ID;
                 }
 
                 // ID -2 is rejected by name as a video bus. The check runs after the null case, so

@@ -11,7 +11,7 @@ namespace ValvaVel.Vegas
 		/// <summary>
 		/// A set bit means no scale to fit, so ScaleToFill reads as true when this bit is clear.
 		/// </summary>
-		private uint VMOTION_NO_SCALE_TO_FIT     = 0x00000002;
+		private const uint VMOTION_NO_SCALE_TO_FIT = 0x00000002;
 
 		/// <summary>
 		/// Constructor for internal use.

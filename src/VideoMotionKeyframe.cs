@@ -148,7 +148,7 @@ namespace ValvaVel.Vegas
         /// A keyframe with this ID is not attached to a list yet. IsValid, Validate and
         /// VideoMotionKeyframes.Add all branch on it.
         /// </summary>
-        internal int INVALID_VMKEYFRAME_ID = -1;
+        internal const int INVALID_VMKEYFRAME_ID = -1;
 
         //
         // storage
@@ -192,7 +192,7 @@ namespace ValvaVel.Vegas
 
         public bool IsValid()
         {
-            return myKeyframeID == INVALID_VMKEYFRAME_ID ? false : true;
+            return myKeyframeID != INVALID_VMKEYFRAME_ID;
         }
 
         internal void Validate()
@@ -483,7 +483,7 @@ namespace ValvaVel.Vegas
             if (keyframe.IsValid() )
                 throw new System.Exception("video motion keyframe is already added");
 
-            int keyframeID = -1;
+            int keyframeID = VideoMotionKeyframe.INVALID_VMKEYFRAME_ID;
             // The return value is the new keyframe ID from the host, which under GetItem's scheme
             // is also its index.
             myContext.AddKeyframe((int) myListType, keyframe.addPosition, ref keyframeID);
