@@ -108,7 +108,6 @@ namespace ValvaVel.Vegas
 				default: throw new Exception("invalid curve type");
 			}
 			myCOM.Event_SetFadeCurve(myTrackID, myEventID, (int)myType, reciprocal, (int)value);
-			myCOM.Event_SetFadeCurve(myTrackID, myEventID, (int)myType, reciprocal, (int)value);
 		}
 
 		/// <summary>

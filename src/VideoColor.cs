@@ -12,11 +12,9 @@ namespace ValvaVel.Vegas
 
 		internal uint MakeColor (byte r, byte g, byte b, byte a)
 		{
-			uint color = 0;
 			// Packs as 0xAARRGGBB, alpha in the top byte. For example r=0x12, g=0x34, b=0x56,
 			// a=0xFF gives 0xFF123456.
-			color = ((uint) (((uint) (((byte) (a)))) << 24 | ((uint) (((byte) (r)))) << 16 | ((uint) (((byte) (g)))) << 8 | (((byte) (b)))));
-			return color;
+			return (uint) a << 24 | (uint) r << 16 | (uint) g << 8 | b;
 		}
 
 		public VideoColor (uint argb)
@@ -58,7 +56,7 @@ namespace ValvaVel.Vegas
 			set {
 				// Clears the alpha byte (mask 0x00FFFFFF) before OR-ing in the new value, so old
 				// bits cannot survive the OR.
-				myARGB &= 16777215;
+				myARGB &= 0x00FFFFFF;
 				myARGB |= ((uint) value) << 24;
 			}
 		}
@@ -75,7 +73,7 @@ namespace ValvaVel.Vegas
 			set {
 				// Mask 0xFF00FFFF clears only the red byte. The same clear-then-OR pattern is used
 				// for G (0xFFFF00FF) and B (0xFFFFFF00).
-				myARGB &= 4278255615;
+				myARGB &= 0xFF00FFFF;
 				myARGB |= ((uint) value) << 16;
 			}
 		}
@@ -90,7 +88,7 @@ namespace ValvaVel.Vegas
 				return ((byte) ((myARGB >> 8) & 255));
 			}
 			set {
-				myARGB &= 4294902015;
+				myARGB &= 0xFFFF00FF;
 				myARGB |= ((uint) value) << 8;
 			}
 		}
@@ -105,8 +103,8 @@ namespace ValvaVel.Vegas
 				return ((byte) (myARGB & 255));
 			}
 			set {
-				myARGB &= 4294967040;
-				myARGB |= ((uint) value);
+				myARGB &= 0xFFFFFF00;
+				myARGB |= value;
 			}
 		}
 	}
