@@ -35,7 +35,7 @@ namespace ValvaVel.Vegas
 		internal const int INVALID_TAKE_ID = -1;
 
 		private VegasCOMClass myCOM = null;
-		private uint myTrackID = 0;
+		private uint myTrackID = Track.INVALID_TRACK_ID;
 		private long myEventID = TrackEvent.INVALID_EVENT_ID;
 		/// <summary>
 		/// For a take that exists in the host, the take ID is its index in the event.

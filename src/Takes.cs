@@ -9,7 +9,7 @@ namespace ValvaVel.Vegas
 	public class Takes : BaseList
 	{	//not autoAdd
 		private VegasCOMClass myCOM = null;
-		private uint myTrackID = 0;
+		private uint myTrackID = Track.INVALID_TRACK_ID;
 		private long myEventID = TrackEvent.INVALID_EVENT_ID;
 
 		/// <summary>
